@@ -219,7 +219,7 @@ namespace MIBERA
             this.databaseActivity66.ExecuteDataset = true;
             this.databaseActivity66.Name = "databaseActivity66";
             activitybind1.Name = "MyWorkflow";
-            activitybind1.Path = "ctrlRequisitonNumberTBValue";
+            activitybind1.Path = "ctrlvalueofPRValue";
             workflowparameterbinding1.ParameterName = "PR_ID";
             workflowparameterbinding1.SetBinding(System.Workflow.ComponentModel.WorkflowParameterBinding.ValueProperty, activitybind1);
             activitybind2.Name = "MyWorkflow";
