@@ -25,6 +25,7 @@ namespace MIBERA.Workflow.DocumentBase
         public string AssignedTo { get; set; }
     }
 
+    [Serializable]
     public class DocumentEventArgs : ExternalDataEventArgs
     {
         public DocumentEventArgs(IDocument document) : base(document.WorkflowId)

@@ -245,6 +245,7 @@ namespace System.Workflow.Activities
     {
     }
 
+    [Serializable]
     public class ExternalDataEventArgs : EventArgs
     {
         public ExternalDataEventArgs(Guid instanceId)
@@ -280,6 +281,10 @@ namespace System.Workflow.Activities
 
         private void Deliver(Type interfaceType, string eventName, ExternalDataEventArgs e)
         {
+            if (!e.GetType().IsSerializable)
+            {
+                throw new EventDeliveryFailedException("The arguments of event " + eventName + " are not serializable.", null);
+            }
             WorkflowInstance instance;
             try
             {
