@@ -188,7 +188,7 @@ namespace MIBERA
             MIBERA.Workflow.Activities.Parameter parameter5 = new MIBERA.Workflow.Activities.Parameter();
             MIBERA.Workflow.Activities.Parameter parameter6 = new MIBERA.Workflow.Activities.Parameter();
             MIBERA.Workflow.Activities.Parameter parameter7 = new MIBERA.Workflow.Activities.Parameter();
-            System.Collections.Generic.List<MIBERA.Workflow.Activities.Parameter> parameterparameter1 = new System.Collections.Generic.List<MIBERA.Workflow.Activities.Parameter>();
+            System.Collections.Generic.List<MIBERA.Workflow.Activities.Parameter> parameterlist1 = new System.Collections.Generic.List<MIBERA.Workflow.Activities.Parameter>();
             this.rejectDocumentActivity1 = new MIBERA.Workflow.Activities.RejectDocumentActivity();
             this.databaseActivity66 = new MIBERA.Workflow.Activities.DatabaseActivity();
             this.approveDocumentActivity1 = new MIBERA.Workflow.Activities.ApproveDocumentActivity();
@@ -297,14 +297,14 @@ namespace MIBERA
             parameter7.Name = "ctrlvalueofPRValue";
             parameter7.Type = MIBERA.Workflow.Activities.ParameterType.Control;
             parameter7.Value = "";
-            parameterparameter1.Add(parameter1);
-            parameterparameter1.Add(parameter2);
-            parameterparameter1.Add(parameter3);
-            parameterparameter1.Add(parameter4);
-            parameterparameter1.Add(parameter5);
-            parameterparameter1.Add(parameter6);
-            parameterparameter1.Add(parameter7);
-            this.importPageActivity1.DynamicProperties = parameterparameter1;
+            parameterlist1.Add(parameter1);
+            parameterlist1.Add(parameter2);
+            parameterlist1.Add(parameter3);
+            parameterlist1.Add(parameter4);
+            parameterlist1.Add(parameter5);
+            parameterlist1.Add(parameter6);
+            parameterlist1.Add(parameter7);
+            this.importPageActivity1.DynamicProperties = parameterlist1;
             this.importPageActivity1.FilePath = "C:\\inetpub\\wwwroot\\Workflow\\Web\\UserForms\\Ztestform.aspx";
             this.importPageActivity1.Name = "importPageActivity1";
             // 
