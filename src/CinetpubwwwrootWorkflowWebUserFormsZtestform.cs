@@ -211,7 +211,7 @@ namespace MIBERA
             // 
             this.databaseActivity66.CommandText = "XXX";
             connectionstring1.ConnectionStringText = "DATA SOURCE=mcm;PERSIST SECURITY INFO=True;USER ID=WFL;PASSWORD=<password>";
-            connectionstring1.DatasourceType = ((short)(1));
+            connectionstring1.DatasourceType = 1;
             connectionstring1.Name = "";
             this.databaseActivity66.ConnectionString = connectionstring1;
 
