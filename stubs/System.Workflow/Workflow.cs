@@ -281,7 +281,7 @@ namespace System.Workflow.Activities
 
         private void Deliver(Type interfaceType, string eventName, ExternalDataEventArgs e)
         {
-            if (!e.GetType().IsSerializable)
+            if (!e.GetType().IsDefined(typeof(SerializableAttribute), false))
             {
                 throw new EventDeliveryFailedException("The arguments of event " + eventName + " are not serializable.", null);
             }
